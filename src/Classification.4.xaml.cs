@@ -16,6 +16,8 @@ using static Microsoft.ML.Transforms.MissingValueReplacingEstimator;
 
 using ScottPlot;
 using System.Linq;
+using Label = System.Windows.Controls.Label;
+using Line = System.Windows.Shapes.Line;
 
 namespace Teddy
 {
@@ -293,9 +295,9 @@ namespace Teddy
 
                 // These metrics are computed on the same rows the model was trained on, so they
                 // measure fit quality. They will read higher than the cross-validated values from
-                // mode 2. topK is 0, so no top-K accuracy is computed.
+                // mode 2. topKPredictionCount is 0, so no top-K accuracy is computed.
                 var metrics = mlContext.MulticlassClassification.Evaluate(transformedData, labelColumnName: "Klasse", scoreColumnName: "Score"
-                        , predictedLabelColumnName: "PredictedLabel", topK: 0);
+                        , predictedLabelColumnName: "PredictedLabel", topKPredictionCount: 0);
 
                 // Same UI-thread marshalling as in the cross-validation branch.
                 this.Dispatcher.Invoke(() =>

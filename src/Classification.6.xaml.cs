@@ -443,6 +443,11 @@ namespace Teddy
             f.WHT15 = 0;
         }
 
+        private bool _contentLoaded;
+        private Canvas myCanvas;
+        private Button Trainnext;
+        private ProgressBar LoadingProgressBar;
+
         /// <summary>
         /// Builds the window in code. The _contentLoaded flag makes repeated calls return early, so
         /// handlers are not attached twice.
@@ -463,10 +468,21 @@ namespace Teddy
             layoutRoot.Children.Add(myCanvas);
 
             Trainnext = new Button();
+            Trainnext.Content = "Next";
+            Trainnext.Width = 75;
+            Trainnext.Margin = new Thickness(10);
+            Trainnext.HorizontalAlignment = HorizontalAlignment.Right;
+            Trainnext.VerticalAlignment = VerticalAlignment.Bottom;
+            Trainnext.Visibility = Visibility.Hidden;
             Trainnext.Click += Trainnext_Click;
             layoutRoot.Children.Add(Trainnext);
 
             LoadingProgressBar = new ProgressBar();
+            LoadingProgressBar.IsIndeterminate = true;
+            LoadingProgressBar.Height = 20;
+            LoadingProgressBar.Width = 300;
+            LoadingProgressBar.HorizontalAlignment = HorizontalAlignment.Center;
+            LoadingProgressBar.VerticalAlignment = VerticalAlignment.Center;
             layoutRoot.Children.Add(LoadingProgressBar);
 
             Content = layoutRoot;

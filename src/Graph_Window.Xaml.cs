@@ -196,44 +196,5 @@ namespace Teddy
             if (Charge[0] == 0|| Charge[0] == -80) Charge[0] = Charge[1];
         }
     }
-    public partial class Graph_Window : System.Windows.Window, System.Windows.Markup.IComponentConnector
-    {
-
-        private bool _contentLoaded;
-
-
-        [System.Diagnostics.DebuggerNonUserCode()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent()
-        {
-            if (_contentLoaded)
-            {return;}
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Teddy;component/graph_window.xaml", System.UriKind.Relative);
-
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-        }
-
-        [System.Diagnostics.DebuggerNonUserCode()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
-        {
-            switch (connectionId)
-            {
-                case 1:
-                    ((Graph_Window)target).SizeChanged += new System.Windows.SizeChangedEventHandler(this.Window_SizeChanged);
-                    break;
-                case 2:
-                    this.QUPlot = ((ScottPlot.WPF.WpfPlot)(target));
-                    return;
-                default:
-                    this._contentLoaded = true;
-                    break;
-            }
-        }
-        internal ScottPlot.WPF.WpfPlot QUPlot;
-
-    }
     
 }

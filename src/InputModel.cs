@@ -718,4 +718,37 @@ namespace Teddy
             get; set;
         }
     }
+
+    /// <summary>
+    /// Input of the voltage models: the same feature columns as the classifier.
+    /// </summary>
+    public class InputModel_Voltage : InputModel
+    {
+    }
+
+    /// <summary>
+    /// Output of the classifier: the predicted class and one score per class, in key order.
+    /// </summary>
+    public class ResultModel
+    {
+        public string PredictedLabel { get; set; }
+        public float[] Score { get; set; }
+    }
+
+    /// <summary>
+    /// Output of a voltage model: the voltage as a ratio to the PD inception voltage.
+    /// </summary>
+    public class OutputModel_Voltage
+    {
+        public float Score { get; set; }
+    }
+
+    /// <summary>
+    /// One bar of the classification result.
+    /// </summary>
+    public class Class_Result
+    {
+        public double Value;
+        public string LabelName;
+    }
 }

@@ -108,7 +108,7 @@ namespace Teddy
                     {
                         Data.Data.Add(cycle);
                         CyclesText.Text = " Cycles: " + Data.Data.Count;
-                        VoltageText.Text = " Voltage: " + (cycle.Voltage * Data.Calibration_factor_Voltage).ToString("N2");
+                        VoltageText.Text = " Voltage: " + (cycle.Voltage * Data.Calibration_factor_Voltage).ToString("N2") + " kV";
                     });
                 }
             }

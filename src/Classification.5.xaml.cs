@@ -237,6 +237,7 @@ namespace Teddy
                 MessageBox.Show("Ups: Data.TE_Einsatz < 2 kV. Please check.\n You can set PD Inception and Extinction Voltage by mouse click in the PRPT-diagram !!!  ");
                 SpVariation = 0;
                 te_muster.structur_type = 0;
+                q = 1;
             }
 
             double pt_net = 0;

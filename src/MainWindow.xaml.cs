@@ -359,7 +359,7 @@ namespace Teddy
                             writer.Write(T.phi);
                         }
                     }
-                    fileStream.FlushAsync();
+                    fileStream.Flush();
                 }
             }
         }

@@ -105,9 +105,9 @@ namespace Teddy
             {
                 ulong index = 0;
                 // Maps the pointer to a cycle number, taking the plot as starting at 10 % of the
-                // width and spanning 80 % of it. Example: with 1000 cycles, a click at 50 % of the
-                // width gives x = 1000*0.4/0.8 = 500.
-                ulong x = (ulong)((DData.Data.Count * (p.X - x_width * 0.1) / (x_width * 0.8)));
+                // width and spanning 75 % of it. Example: with 1000 cycles, a click at 47.5 % of the
+                // width gives x = 1000*0.375/0.75 = 500.
+                ulong x = (ulong)((DData.Data.Count * (p.X - x_width * 0.1) / (x_width * 0.75)));
                 double voltage = 0;
                 foreach (PD_Cycle Cycle in DData.Data)
                 {
@@ -911,8 +911,7 @@ namespace Teddy
             else
             {
                 int offs = 0;
-                // Each cycle's skipped count is added both before and after its pulses. Times are
-                // in ms at 20 ms per cycle.
+                // Times are in ms at 20 ms per cycle.
                 ulong passed_cycles = 1;
                 double time1 = 0;
                 double time2 = 0;
@@ -966,7 +965,6 @@ namespace Teddy
                             }
                         }
                     }
-                    passed_cycles += it.passed_cycles;
                 }
             }
 

@@ -11,7 +11,9 @@ namespace Teddy
     /// <summary>
     /// Reads cycle records from the measuring instrument on the first serial port that opens.
     /// A record is laid out like a TEDY4 cycle: UInt16 passed cycles, voltage, unused, pulse
-    /// count, eight unused words, then UInt16 q and phi per pulse.
+    /// count, eight unused words, then UInt16 q and phi per pulse. The records carry no marker,
+    /// so the instrument sends them only between the command bytes 'S' and 'E': Start writes S
+    /// after emptying the input buffer, Stop and closing the window write E.
     /// </summary>
     public partial class MeasurementWindow : Window
     {
@@ -56,6 +58,7 @@ namespace Teddy
             StartButton.IsEnabled = false;
             Main.DisableMenu();
             myserialPort.DiscardInBuffer();
+            myserialPort.Write("S");
             measuring = true;
             Task.Run(Read_Cycles);
         }
@@ -63,11 +66,13 @@ namespace Teddy
         private void Stop_Click(object sender, RoutedEventArgs e)
         {
             measuring = false;
+            myserialPort.Write("E");
         }
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             measuring = false;
+            myserialPort.Write("E");
             myserialPort.Close();
         }
 

@@ -28,11 +28,11 @@ namespace Teddy
                 return (-1);
             try
             {
-                FileStream fid = new FileStream(fileName,
+                using FileStream fid = new FileStream(fileName,
                    FileMode.Open,
                     System.IO.FileAccess.Read,
                     FileShare.Read);
-                BinaryReader iin = new BinaryReader(fid);
+                using BinaryReader iin = new BinaryReader(fid);
 
                 // The first 10 characters carry the format tag, and the tags are tested in
                 // sequence, so a later match overrides an earlier one.
@@ -193,9 +193,10 @@ namespace Teddy
                         dummy = iin.ReadUInt16();
                     }
 
-                    // Each pulse is reckoned at 4 bytes; a cycle whose pulses would run past the
-                    // end of the file ends reading, and it is not added.
-                    if (fid.Position < (fid.Length - pulse_Numbers * 4))
+                    // Each pulse is 3 bytes in the older formats and 4 in the TEDY formats; a cycle
+                    // whose pulses would run past the end of the file ends reading, and it is not
+                    // added.
+                    if (fid.Position <= (fid.Length - pulse_Numbers * (file_typ < 3 ? 3 : 4)))
                     {
                         division_test += passed_Cycles;
                         z_id++;
@@ -265,30 +266,12 @@ namespace Teddy
                 fid.Close();
                 iin.Dispose();
                 fid.Dispose();
-                Data.Name = fileName;
-                // Extremes are gathered in raw units and converted to calibrated voltage only
-                // here.
-                Data.Max_Voltage *= Data.Calibration_factor_Voltage;
-                Data.Min_Voltage *= Data.Calibration_factor_Voltage;
-                Data.TE_Einsatz /= 1.414213;
-                Data.TE_Aussatz /= 1.414213;
-                var found_kon = fileName.IndexOf(".kon", StringComparison.OrdinalIgnoreCase);
-                // A match at position 0 is not counted; any later ".kon" in the name is.
-                if (found_kon > 0)
-                {
-                    // If the spread exceeds 10% of the maximum, Min is raised to 90%: a Max of 100
-                    // and a Min of 80 give 0.2, so Min becomes 90.
-                    if ((Data.Max_Voltage - Data.Min_Voltage) / Data.Max_Voltage > 0.10)
-                        Data.Min_Voltage = Data.Max_Voltage * 0.9;
-                    Data.TE_Einsatz = Data.Min_Voltage;
-                    Data.TE_Aussatz = Data.Min_Voltage;
-                }
             }
             catch (Exception Ex)
             {
-                // End of stream counts as a normal finish: the cycles read so far are kept and the
-                // file type is returned.
-                if (Ex.Message == "Unable to read beyond the end of the stream.")
+                // End of stream counts as a normal finish: the cycles read so far are kept, the
+                // steps below still run and the file type is returned.
+                if (Ex is EndOfStreamException)
                 {
                     // still ok
                 }
@@ -297,6 +280,25 @@ namespace Teddy
                     MessageBox.Show(Ex.Message);
                     return (-1);
                 }
+            }
+            Data.Name = fileName;
+            // Extremes are gathered in raw units and converted to calibrated voltage only
+            // here.
+            Data.Max_Voltage *= Data.Calibration_factor_Voltage;
+            Data.Min_Voltage *= Data.Calibration_factor_Voltage;
+            Data.TE_Einsatz /= 1.414213;
+            Data.TE_Aussatz /= 1.414213;
+            var found_kon = fileName.IndexOf(".kon", StringComparison.OrdinalIgnoreCase);
+            // A match at position 0 is not counted; any later ".kon" in the name is. With 100
+            // cycles or fewer there is no voltage range (Max is 0), and nothing is derived.
+            if (found_kon > 0 && Data.Max_Voltage > 0)
+            {
+                // If the spread exceeds 10% of the maximum, Min is raised to 90%: a Max of 100
+                // and a Min of 80 give 0.2, so Min becomes 90.
+                if ((Data.Max_Voltage - Data.Min_Voltage) / Data.Max_Voltage > 0.10)
+                    Data.Min_Voltage = Data.Max_Voltage * 0.9;
+                Data.TE_Einsatz = Data.Min_Voltage;
+                Data.TE_Aussatz = Data.Min_Voltage;
             }
 
             return (file_typ);

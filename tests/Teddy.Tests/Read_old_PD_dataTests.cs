@@ -17,9 +17,10 @@ namespace Teddy.Tests
 
         /// <summary>
         /// A TEDY4 file: the header in the order Read_Test_File reads it, then one record per
-        /// voltage, each with two pulses. The last record's pulses end at the end of the file.
+        /// voltage, each with two pulses. The last record's pulses end at the end of the file,
+        /// unless a cut-off cycle header of <paramref name="cutHeader"/> bytes follows.
         /// </summary>
-        private string WriteTedy4(string name, Func<int, ushort> voltage, int records)
+        private string WriteTedy4(string name, Func<int, ushort> voltage, int records, int cutHeader = 0)
         {
             string path = Path.Combine(folder, name);
             using BinaryWriter w = new BinaryWriter(File.Create(path));
@@ -40,6 +41,7 @@ namespace Teddy.Tests
                 w.Write((ushort)1000); w.Write((ushort)16384);
                 w.Write((ushort)2000); w.Write((ushort)49152);
             }
+            w.Write(new byte[cutHeader]);
             return path;
         }
 
@@ -70,7 +72,7 @@ namespace Teddy.Tests
             Assert.Equal(5, Read_old_PD_data.Read_Test_File(path, data));
 
             Assert.Equal(12, data.resolution);
-            Assert.Equal(149, data.Data.Count);
+            Assert.Equal(150, data.Data.Count);
             PD_Cycle cycle = data.Data[0];
             Assert.Equal(1000, cycle.Voltage);
             Assert.Equal(1u, cycle.passed_cycles);
@@ -82,10 +84,25 @@ namespace Teddy.Tests
             Assert.Equal(2, data.Calibration_factor_Voltage, 9);
             // The smoothed voltage after k cycles of 1000 is 1000 (1 - 0.95^k); the first 100
             // cycles are left out of the range.
-            Assert.Equal(2 * 1000 * (1 - Math.Pow(0.95, 149)), data.Max_Voltage, 6);
+            Assert.Equal(2 * 1000 * (1 - Math.Pow(0.95, 150)), data.Max_Voltage, 6);
             Assert.Equal(2 * 1000 * (1 - Math.Pow(0.95, 101)), data.Min_Voltage, 6);
             Assert.Equal(0, data.TE_Einsatz);
             Assert.Equal(path, data.Name);
+        }
+
+        [Fact]
+        public void File_ending_inside_a_cycle_header_keeps_the_cycles_read()
+        {
+            string path = WriteTedy4("cut.ote", i => 1000, 150, 10);
+            PD_Data data = new PD_Data();
+
+            Assert.Equal(5, Read_old_PD_data.Read_Test_File(path, data));
+
+            Assert.Equal(150, data.Data.Count);
+            Assert.Equal(path, data.Name);
+            Assert.Equal(2 * 1000 * (1 - Math.Pow(0.95, 150)), data.Max_Voltage, 6);
+            // The file is closed again: nobody else holds it.
+            File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
         }
 
         [Fact]
@@ -113,7 +130,7 @@ namespace Teddy.Tests
             Assert.Equal(10.0 / 1.414213, data.TE_Aussatz, 9);
             Assert.Equal(2 * 0.5 * 8 / 128.0, data.Calibration_factor_Charge, 9);
             Assert.Equal(2, data.Calibration_factor_Voltage, 9);
-            Assert.Equal(2, data.Data.Count);
+            Assert.Equal(3, data.Data.Count);
             Assert.Equal(100, data.Data[0].Pulses[0].q);
             Assert.Equal(8192, data.Data[0].Pulses[0].phi);
         }

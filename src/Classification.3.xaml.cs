@@ -21,6 +21,7 @@ namespace Teddy
     {
         private int NextTrainingClass   = 0;
         private int Modus = 0;
+        private bool Training_started = false;
         /// <summary>
         /// Opens the window for one analysis run; Mode selects classification (1) or one of four
         /// background training runs (2 to 5), and the model and training file paths are fixed under
@@ -38,13 +39,15 @@ namespace Teddy
         }
 
         /// <summary>
-        /// Every size change repeats the selected run, so a classification or training can run
-        /// several times while the window is resized.
+        /// Every size change repeats a classification, which draws its result at the new size; a
+        /// training starts only at the first size change, so resizing never starts another.
         /// </summary>
         private async void Window_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             x_width = myCanvas.ActualWidth;
             y_width = myCanvas.ActualHeight;
+            if (Modus != 1 && Training_started) return;
+            Training_started = true;
 
             switch (Modus)
             {

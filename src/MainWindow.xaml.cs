@@ -79,8 +79,15 @@ namespace Teddy
             {
                 LoadingProgressBar.Visibility = System.Windows.Visibility.Visible;
                 // The file is read on a worker thread so the progress bar can animate. The handler
-                // resumes on the UI thread to hide it again.
-                await Task.Run(() => ReadListOfListsFromFileAsync(Data, OFD.FileName));
+                // resumes on the UI thread to hide it again, also after a read that failed.
+                try
+                {
+                    await Task.Run(() => ReadListOfListsFromFileAsync(Data, OFD.FileName));
+                }
+                catch (Exception Ex)
+                {
+                    MessageBox.Show(Ex.Message);
+                }
                 LoadingProgressBar.Visibility = System.Windows.Visibility.Hidden;
             }
         }
@@ -308,11 +315,12 @@ namespace Teddy
             Data.Max_Voltage = Maxvolt;
             Data.Min_Voltage = Minvolt;
             // Onset and extinction are only filled in when they are not set yet (below 1). They
-            // are set only when the voltage stayed almost constant. Example: max 11 and min 10
-            // give (11 - 10) / 10 = 0.1, which is below 0.2, so both become 10.
+            // are set only when some cycle is above 2 and the voltage stayed almost constant.
+            // Example: max 11 and min 10 give (11 - 10) / 10 = 0.1, which is below 0.2, so both
+            // become 10.
             if (Data.TE_Einsatz < 1)
             {
-                if ((Maxvolt - Minvolt) / Minvolt < 0.2)
+                if (Minvolt <= Maxvolt && (Maxvolt - Minvolt) / Minvolt < 0.2)
                 {
                     Data.TE_Einsatz = Minvolt;
                     Data.TE_Aussatz = Minvolt;

@@ -180,6 +180,7 @@ namespace Teddy
                 (p.X > myCanvas.ActualWidth * 0.85) || p.Y > myCanvas.ActualHeight * 0.9)
             {
                 myImageControl.Visibility = System.Windows.Visibility.Hidden;
+                border.Visibility = Visibility.Hidden;
                 return;
             }
             else
@@ -654,7 +655,9 @@ namespace Teddy
                 }
                 for (int i = 0; i < 11; i++)
                 {
-                    double rate2 = i * rate / 10F;
+                    // The colour follows the charge over four decades, as Graph_Window converts
+                    // it to pC: i tenths of the bar stand for 10^(4*i/10) times the calibration.
+                    double rate2 = Math.Pow(10, 4 * i / 10F) * Data.Calibration_factor_Charge;
                     String st1 = rate2.ToString("N2");
                     DrawLabel(x_width * 0.93F, y_width * (0.8 - (i + 0.3F) / 10 * 0.6), st1, 12, myCanvas);
                 }
@@ -721,8 +724,8 @@ namespace Teddy
             int ny = (int)(y_width * 0.8);
             if (ny < 10) ny = 10;
             // The cycle under the pointer, found through the same nx cycles-per-column factor as
-            // the main bitmap.
-            int left = (int)((mx - x_width * 0.1 - 5) * nx);
+            // the main bitmap, then half the width to its left so that it lies in the middle.
+            int left = (int)((mx - x_width * 0.1) * nx - Width / 2);
             if (left < 1) left = 1;
             int right = left + Width;
             int centery = (int)(my - y_width * 0.1 - Height / 2);

@@ -44,7 +44,9 @@ namespace Teddy
         private async void Trainnext_Click(object sender, RoutedEventArgs e)
         {
             // The handler runs on the UI thread, so the training call goes through Task.Run and
-            // the progress bar stays visible until the await returns.
+            // the progress bar stays visible until the await returns. While it is visible a
+            // training still runs, and Next starts no second one beside it.
+            if (LoadingProgressBar.Visibility == Visibility.Visible) return;
             Trainnext.Visibility = Visibility.Visible;
             // Advanced before training starts, so the training call sees the new class number.
             NextTrainingClass++;

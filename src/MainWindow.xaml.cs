@@ -111,7 +111,15 @@ namespace Teddy
                 if (SFD.ShowDialog(this) == true)
                 {
                     LoadingProgressBar.Visibility = System.Windows.Visibility.Visible;
-                    WriteListOfListsToFileAsync(Data, SFD.FileName);
+                    // A file that can't be written gives a message; the record stays loaded.
+                    try
+                    {
+                        WriteListOfListsToFileAsync(Data, SFD.FileName);
+                    }
+                    catch (Exception Ex)
+                    {
+                        MessageBox.Show(Ex.Message);
+                    }
                     LoadingProgressBar.Visibility = System.Windows.Visibility.Hidden;
                 }
             }

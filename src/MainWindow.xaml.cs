@@ -82,7 +82,7 @@ namespace Teddy
                 // resumes on the UI thread to hide it again, also after a read that failed.
                 try
                 {
-                    await Task.Run(() => ReadListOfListsFromFileAsync(Data, OFD.FileName));
+                    await Task.Run(() => ReadListOfListsFromFile(Data, OFD.FileName));
                 }
                 catch (Exception Ex)
                 {
@@ -114,7 +114,7 @@ namespace Teddy
                     // A file that can't be written gives a message; the record stays loaded.
                     try
                     {
-                        WriteListOfListsToFileAsync(Data, SFD.FileName);
+                        WriteListOfListsToFile(Data, SFD.FileName);
                     }
                     catch (Exception Ex)
                     {
@@ -306,7 +306,7 @@ namespace Teddy
             OM.Show();
         }
 
-        private void WriteListOfListsToFileAsync(PD_Data Data, string filePath)
+        private void WriteListOfListsToFile(PD_Data Data, string filePath)
         {
             // Minvolt starts far above any expected value so the first qualifying cycle replaces
             // it. If no calibrated voltage exceeds 2, it stays at 1000000.
@@ -356,18 +356,18 @@ namespace Teddy
                     writer.Write(Data.TE_Aussatz);
                     writer.Write(Data.Max_Voltage);
                     writer.Write(Data.Min_Voltage);
-                    // Field order and types here must match ReadListOfListsFromFileAsync exactly.
+                    // Field order and types here must match ReadListOfListsFromFile exactly.
                     // Strings are written length-prefixed by BinaryWriter.
                     writer.Write(Data.Data.Count);
-                    foreach (PD_Cycle Half_Value in Data.Data)
+                    foreach (PD_Cycle Cycle in Data.Data)
                     {
                         // Each cycle stores the pulse list count first, because the reader uses it
                         // as the loop bound. No_Pulses is stored separately and can differ from
                         // that count.
-                        writer.Write(Half_Value.Pulses.Count);
-                        writer.Write(Half_Value.No_Pulses);
-                        writer.Write(Half_Value.Voltage);
-                        foreach (PD_Puls T in Half_Value.Pulses)
+                        writer.Write(Cycle.Pulses.Count);
+                        writer.Write(Cycle.No_Pulses);
+                        writer.Write(Cycle.Voltage);
+                        foreach (PD_Puls T in Cycle.Pulses)
                         {
                             // The reader reads q and phi as UInt16 each, so these fields must stay
                             // 16-bit or every later value is misread.
@@ -379,7 +379,7 @@ namespace Teddy
                 }
             }
         }
-        private void ReadListOfListsFromFileAsync(PD_Data Data, string filePath)
+        private void ReadListOfListsFromFile(PD_Data Data, string filePath)
         {
             using (FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
@@ -416,10 +416,10 @@ namespace Teddy
                         Part_data.Voltage= reader.ReadDouble(); 
                         for (int j = 0; j < PulsesLength; j++)
                         {
-                            PD_Puls list = new PD_Puls();
-                            list.q=reader.ReadUInt16();
-                            list.phi=reader.ReadUInt16();
-                            Part_data.Pulses.Add(list);
+                            PD_Puls Puls = new PD_Puls();
+                            Puls.q=reader.ReadUInt16();
+                            Puls.phi=reader.ReadUInt16();
+                            Part_data.Pulses.Add(Puls);
                         }
                         Data.Data.Add(Part_data);
                     }

@@ -45,9 +45,3 @@ public class PD_Puls
     public ushort q;
     public ushort phi;
 }
-
-public class Cycle_Data
-{
-    public ushort[] pulse_number;
-    public ushort[] passed_cycles;
-}

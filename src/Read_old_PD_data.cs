@@ -117,9 +117,9 @@ namespace Teddy
                     int meas_time = iin.ReadInt32();
                     uint16 = iin.ReadUInt16();
                     uint16 = iin.ReadUInt16();
-                    float uint32 = iin.ReadSingle();
+                    float float32 = iin.ReadSingle();
                     uint16 = iin.ReadUInt16();
-                    uint32 = iin.ReadSingle();
+                    float32 = iin.ReadSingle();
                     uint16 = iin.ReadUInt16();
                     uint16 = iin.ReadUInt16();
                     uint16 = iin.ReadUInt16();
@@ -165,7 +165,7 @@ namespace Teddy
                 }
 
                 int abort_read = 0;
-                UInt16 Phi_Max = 0;
+                UInt16 Q_Max = 0;
                 // The loop stops once 8 or fewer bytes remain, or when a cycle's pulses would not
                 // fit.
                 while ((fid.Position < (fid.Length - 8) && (abort_read == 0)))
@@ -200,14 +200,8 @@ namespace Teddy
                     {
                         division_test += passed_Cycles;
                         z_id++;
-                        Cycle_Data cycle_Data;
-                        cycle_Data = new Cycle_Data();
                         PD_Cycle New_cycle = new PD_Cycle();
                         New_cycle.Pulses = new List<PD_Puls>();
-                        cycle_Data.pulse_number = new UInt16[1];
-                        cycle_Data.passed_cycles = new UInt16[1];
-                        cycle_Data.passed_cycles[0] = passed_Cycles;
-                        cycle_Data.pulse_number[0] = pulse_Numbers;
 
                         UInt16 tmpQ = 0;
                         UInt16 tmpPhi = 0;
@@ -245,10 +239,10 @@ namespace Teddy
                             Puls.q = tmpQ;
                             Puls.phi = tmpPhi;
                             New_cycle.Pulses.Add(Puls);
-                            if (tmpQ > Phi_Max) Phi_Max = tmpQ;
+                            if (tmpQ > Q_Max) Q_Max = tmpQ;
                         }
                         New_cycle.No_Pulses = New_cycle.Pulses.Count;
-                        New_cycle.passed_cycles = cycle_Data.passed_cycles[0];
+                        New_cycle.passed_cycles = passed_Cycles;
                         New_cycle.Voltage = voltage;
                         Data.Data.Add(New_cycle);
                         // Exponential smoothing with weight 0.05: starting from 0, one cycle at

@@ -88,14 +88,14 @@ namespace Teddy
             else
             {
                 //New Double Axis commands
-                Scatter Old = QUPlot.Plot.Add.Scatter(Time, Charge);
-                Scatter New = QUPlot.Plot.Add.Scatter(Time, Voltage);
-                New.Color = ScottPlot.Color.Gray(0);
-                New.MarkerStyle = MarkerStyle.None;
-                Old.Axes.YAxis = QUPlot.Plot.Axes.Left; //Old Line is Left and Old Axes
-                New.Axes.YAxis = QUPlot.Plot.Axes.Right;//new Line is Right
-                QUPlot.Plot.Axes.Left.Label.ForeColor = Old.Color;
-                QUPlot.Plot.Axes.Right.Label.ForeColor = New.Color;
+                Scatter ChargeLine = QUPlot.Plot.Add.Scatter(Time, Charge);
+                Scatter VoltageLine = QUPlot.Plot.Add.Scatter(Time, Voltage);
+                VoltageLine.Color = ScottPlot.Color.Gray(0);
+                VoltageLine.MarkerStyle = MarkerStyle.None;
+                ChargeLine.Axes.YAxis = QUPlot.Plot.Axes.Left; //Charge Line is Left
+                VoltageLine.Axes.YAxis = QUPlot.Plot.Axes.Right;//Voltage Line is Right
+                QUPlot.Plot.Axes.Left.Label.ForeColor = ChargeLine.Color;
+                QUPlot.Plot.Axes.Right.Label.ForeColor = VoltageLine.Color;
                 QUPlot.Plot.Axes.Right.Label.Text = " U [kV]";
                 QUPlot.Plot.Axes.SetLimits(0, MaxT, 0, MaxU, QUPlot.Plot.Axes.Bottom, QUPlot.Plot.Axes.Right);
             }
@@ -110,7 +110,6 @@ namespace Teddy
         }
         private void calculate_Graph(PD_Data Data, bool QU, double[] Voltage, double[] Charge, double[] Time)
         {
-            double Filter_g = 0; //Filter
             double Filter_d;
             if (Data.dB_Scale)
                 Filter_d = -80;
@@ -158,9 +157,9 @@ namespace Teddy
                     {
                         double q;
                         if (Data.resolution == 8)
-                            q = MathF.Pow(10, (float)((double)4 * Puls.q / 256)) * Data.Calibration_factor_Charge;
+                            q = MathF.Pow(10, (float)(4.0 * Puls.q / 256)) * Data.Calibration_factor_Charge;
                         else
-                            q = MathF.Pow(10, (float)((double)4 * Puls.q / 4096)) * Data.Calibration_factor_Charge;
+                            q = MathF.Pow(10, (float)(4.0 * Puls.q / 4096)) * Data.Calibration_factor_Charge;
 
                         if (q > 0)
                         {
@@ -176,11 +175,10 @@ namespace Teddy
                     va = 0.9 * va + 0.1 * Math.Abs(Data.Calibration_factor_Voltage * Cycle.Voltage);
                 if(ia> (io+1) * fa)
                 {
-                    double it = ia * 0.02;
                     Voltage[io] =  va;
 
                     Charge[io]= Filter_d;
-                    Time[io] = it;
+                    Time[io] = ia * 0.02;
                     io++;
                     if (Data.dB_Scale)
                         Filter_d = -80;

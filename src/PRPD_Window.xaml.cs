@@ -257,11 +257,6 @@ namespace Teddy
             // Alte Steuerelemente aus Canvas entfernen.
             myCanvas.Children.Clear();
 
-            System.Windows.Controls.Label newLabel = new System.Windows.Controls.Label();
-            newLabel.FontFamily = new FontFamily("Arial");
-            newLabel.FontSize = 16 * (Math.Sqrt(y_width / 800));
-            newLabel.FontWeight = FontWeights.Bold;
-            newLabel.Foreground = Brushes.Black;
             if (PRPD_Flag == 1)
             {
                 if (dB_Scale)
@@ -276,7 +271,7 @@ namespace Teddy
                     DrawLabel(0.045 * x_width, 0.05 * y_width, "Charge q [dBuV]", 16, myCanvas);
                 else
                     DrawLabel(0.05 * x_width, 0.045 * y_width, "Charge q [pC]", 16, myCanvas);
-                DrawLabel(0.4 * x_width, 0.94 * y_width, "Time between pulses dt [ms]", 16, myCanvas); ;
+                DrawLabel(0.4 * x_width, 0.94 * y_width, "Time between pulses dt [ms]", 16, myCanvas);
             }
             DrawLabel(0.1 * x_width, 0.95 * y_width, "File: " + Filename + "   " + DData.Date, 12, myCanvas);
 
@@ -307,7 +302,7 @@ namespace Teddy
                     // overlap and leave no hairline gaps.
                     dx = xPos * 0.997F;
                 }
-                dy1 = j * 1;
+                dy1 = j;
                 dx = x_width / 10F;
             }
 
@@ -319,7 +314,6 @@ namespace Teddy
                 for (int i = 0; i < 359; i++)
                 {
                     System.Windows.Shapes.Line myLine = new System.Windows.Shapes.Line();
-                    myLine = new System.Windows.Shapes.Line();
                     myLine.Stroke = System.Windows.Media.Brushes.Blue;
                     myLine.StrokeThickness = 2;
                     myLine.X1 = s1 * i + x_width * 0.1;
@@ -379,14 +373,14 @@ namespace Teddy
                 }
                 for (int i = 0; i < 9; i++)
                 {
-                    double rate1 = i * x_MAXf / 8F;
-                    String st = rate1.ToString("N0");
+                    double phase = i * x_MAXf / 8F;
+                    String st = phase.ToString("N0");
                     DrawLabel(x_width * (0.092F + (i / 8F) * 0.75F), y_width * 18.2F / 20F, st, 12, myCanvas);
                 }
             }
             else
             {
-                double rate1 = 0;
+                double log_dt = 0;
                 for (int i = 0; i < 6; i++)
                 {
                     for (int j4 = 1; j4 < 10; j4++)
@@ -394,8 +388,8 @@ namespace Teddy
                         // Log ticks over six decades. The spacing axis maps 0.1 ms to 100000 ms
                         // across the 75 % plot width, the same scale used by the dt binning in
                         // APH_Charge.
-                        rate1 = Math.Log10(j4 * Math.Pow(10, i));
-                        DrawLine(x_width / 10F + (x_width * rate1) / 6F * 0.75F, y_width * 0.1, x_width / 10F + (x_width * rate1) / 6F * 0.75F, y_width * 18F / 20, 1, myCanvas);
+                        log_dt = Math.Log10(j4 * Math.Pow(10, i));
+                        DrawLine(x_width / 10F + (x_width * log_dt) / 6F * 0.75F, y_width * 0.1, x_width / 10F + (x_width * log_dt) / 6F * 0.75F, y_width * 18F / 20, 1, myCanvas);
                     }
                 }
                 for (int i = 1; i < 7; i++)
@@ -405,7 +399,7 @@ namespace Teddy
 
                 // 20 ms is one mains cycle, so pulses one cycle apart sit near this mark.
                 DrawLabel(x1, y1, "20 ms", 14, myCanvas);
-                double rate2 = 0;
+                double dt_ms = 0;
                 String st1 = "";
                 for (int i = 0; i < 7; i++)
                 {
@@ -413,13 +407,13 @@ namespace Teddy
                     {
                         // The first decade label is 0.1 ms and needs decimals; the rest are whole
                         // numbers.
-                        rate2 = Math.Pow(10, i) / 10F;
-                        st1 = rate2.ToString("N2") + " ms";
+                        dt_ms = Math.Pow(10, i) / 10F;
+                        st1 = dt_ms.ToString("N2") + " ms";
                     }
                     else
                     {
-                        rate2 = Math.Pow(10, i) / 10F;
-                        st1 = rate2.ToString("N0") + " ms";
+                        dt_ms = Math.Pow(10, i) / 10F;
+                        st1 = dt_ms.ToString("N0") + " ms";
                     }
                     DrawLabel(x_width * 0.15F + (x_width * (i - 0.5F) / 6F) * 0.75F, y_width * 18.2F / 20, st1, 14, myCanvas);
                 }
@@ -431,8 +425,8 @@ namespace Teddy
                 for (int i = 0; i < 9; i++)
                 {
                     // The dB rows step 5 dBuV per eighth of the plot height, going down from -40.
-                    double rate1 = -40 - 5 * i;
-                    String st2 = rate1.ToString("N0") + " dBuV";
+                    double dBuV = -40 - 5 * i;
+                    String st2 = dBuV.ToString("N0") + " dBuV";
                     DrawLabel(0.04 * x_width, y_width * (0.1 + (i - 0.2) / 8 * 0.8), st2, 16, myCanvas);
                 }
             }
@@ -600,9 +594,9 @@ namespace Teddy
                         }
                         else
                         {
-                            buf1[k] = (byte)(magma[255 - buf[i]].R);
-                            buf1[k + 1] = (byte)(magma[255 - buf[i]].G);
-                            buf1[k + 2] = (byte)(magma[255 - buf[i]].B);
+                            buf1[k] = magma[255 - buf[i]].R;
+                            buf1[k + 1] = magma[255 - buf[i]].G;
+                            buf1[k + 2] = magma[255 - buf[i]].B;
                         }
                         buf[i] = 0;
                     }
@@ -621,11 +615,6 @@ namespace Teddy
             Canvas.SetTop(Image1, y_width * 0.1);
             Canvas.SetLeft(Image1, x_width * 0.1);
 
-            System.Windows.Controls.Label newLabel = new System.Windows.Controls.Label();
-            newLabel.FontFamily = new FontFamily("Arial");
-            newLabel.FontSize = 16 * (Math.Sqrt(y_width / 800));
-            newLabel.FontWeight = FontWeights.Bold;
-            newLabel.Foreground = Brushes.Black;
             DrawLabel(0.045 * x_width, 0.05 * y_width, "Phase [degree]", 16, myCanvas);
             DrawLabel(0.45 * x_width, 0.94 * y_width, "time [s]", 16, myCanvas);
 
@@ -657,8 +646,8 @@ namespace Teddy
                 {
                     // The colour follows the charge over four decades, as Graph_Window converts
                     // it to pC: i tenths of the bar stand for 10^(4*i/10) times the calibration.
-                    double rate2 = Math.Pow(10, 4 * i / 10F) * Data.Calibration_factor_Charge;
-                    String st1 = rate2.ToString("N2");
+                    double charge = Math.Pow(10, 4 * i / 10F) * Data.Calibration_factor_Charge;
+                    String st1 = charge.ToString("N2");
                     DrawLabel(x_width * 0.93F, y_width * (0.8 - (i + 0.3F) / 10 * 0.6), st1, 12, myCanvas);
                 }
                 DrawLabel(x_width * 0.88F, y_width * 0.16, "Charge [pC]", 16, myCanvas);
@@ -677,8 +666,8 @@ namespace Teddy
                 }
                 for (int i = 0; i < 9; i++)
                 {
-                    double rate2 = -80 + 5 * i;
-                    String st1 = rate2.ToString("N2");
+                    double dBuV = -80 + 5 * i;
+                    String st1 = dBuV.ToString("N2");
                     DrawLabel(x_width * 0.93F, y_width * (.805F - (i + 0.3F) / 10 * 0.75), st1, 12, myCanvas);
                 }
                 DrawLabel(x_width * 0.88F, y_width * 0.155, "Charge [dBuV]", 16, myCanvas);
@@ -714,8 +703,8 @@ namespace Teddy
             y_width = myCanvas.ActualHeight;
             if (y_width == 0) return;
             // Zeigersymbol soll in der Lupe in der Mitte angezeigt werden
-            int Width = 200;
-            int Height = Width;
+            int magnifierWidth = 200;
+            int magnifierHeight = magnifierWidth;
 
             double nx = DData.Data.Count / (x_width * 0.75);
             if (nx > 1000) nx = 1000;
@@ -725,39 +714,40 @@ namespace Teddy
             if (ny < 10) ny = 10;
             // The cycle under the pointer, found through the same nx cycles-per-column factor as
             // the main bitmap, then half the width to its left so that it lies in the middle.
-            int left = (int)((mx - x_width * 0.1) * nx - Width / 2);
+            int left = (int)((mx - x_width * 0.1) * nx - magnifierWidth / 2);
             if (left < 1) left = 1;
-            int right = left + Width;
-            int centery = (int)(my - y_width * 0.1 - Height / 2);
+            int right = left + magnifierWidth;
+            int centery = (int)(my - y_width * 0.1 - magnifierHeight / 2);
             if (centery < 1) centery = 0;
-            int top = centery + Height;
-            // Near the end of the record, the window is shifted left so it still spans Width
-            // cycles.
+            int top = centery + magnifierHeight;
+            // Near the end of the record, the window is shifted left so it still spans
+            // magnifierWidth cycles.
             if (right > DData.Data.Count)
             {
                 right = DData.Data.Count;
-                left = right - Width;
+                left = right - magnifierWidth;
             }
-            // Near the bottom edge, the window is shifted up so it still spans Height rows.
+            // Near the bottom edge, the window is shifted up so it still spans magnifierHeight
+            // rows.
             if (top > y_width * 0.8)
             {
                 top = (int)(y_width * 0.8);
-                centery = top - Height;
+                centery = top - magnifierHeight;
             }
-            int[,] buf = new int[Width, Height];
-            for (int k = 0; k < Width; k++)
-                for (int l = 0; l < Height; l++)
+            int[,] buf = new int[magnifierWidth, magnifierHeight];
+            for (int k = 0; k < magnifierWidth; k++)
+                for (int l = 0; l < magnifierHeight; l++)
                     buf[k, l] = 0;
 
             int j = 0;
             int n = 0;
-            byte[] buf1 = new byte[Width * (Height + 1) * 3];
+            byte[] buf1 = new byte[magnifierWidth * (magnifierHeight + 1) * 3];
 
             foreach (PD_Cycle it in DData.Data)
             {
                 n++;
                 // Only cycles strictly inside (left, right) are copied, so buffer columns stay
-                // below Width.
+                // below magnifierWidth.
                 if (n > left && n < right)
                     if (DData.resolution == 8)
                     {
@@ -792,11 +782,11 @@ namespace Teddy
                 // Stops early, because later cycles fall outside the window.
                 if (n > right) break;
             }
-            for (int k=0;k<Height;k++)
-                for (int l = 0; l < Width; l++)
+            for (int k=0;k<magnifierHeight;k++)
+                for (int l = 0; l < magnifierWidth; l++)
                 {
-                    // Rgb24 is row-major, so row k starts at k*Width pixels.
-                    int i = (l + k * Width) * 3;
+                    // Rgb24 is row-major, so row k starts at k*magnifierWidth pixels.
+                    int i = (l + k * magnifierWidth) * 3;
                     if (buf[l, k] == 0)
                     {
                         buf1[i] = 255;
@@ -811,7 +801,7 @@ namespace Teddy
                     }
                     buf[l,k] = 0;
                 }
-            writeableBitmap.WritePixels(new Int32Rect(0, 0, Width, Height), buf1, Width * 3, 0);
+            writeableBitmap.WritePixels(new Int32Rect(0, 0, magnifierWidth, magnifierHeight), buf1, magnifierWidth * 3, 0);
         }
 
         private void DrawLabel(double x1, double y1, String content, double size, System.Windows.Controls.Canvas myCanvas)
@@ -852,17 +842,17 @@ namespace Teddy
         /// </summary>
         private void Rectangle(double x1, double y1, double x2, double y2, int color, Canvas myCanvas)
         {
-            System.Windows.Shapes.Rectangle my = new System.Windows.Shapes.Rectangle();
+            System.Windows.Shapes.Rectangle myRectangle = new System.Windows.Shapes.Rectangle();
 
 
             Color myColor = magma[color];
             SolidColorBrush myBrush = new SolidColorBrush(myColor);
-            my.Fill = myBrush;
-            my.Width = x2 - x1;
-            my.Height = y2 - y1;
-            myCanvas.Children.Add(my);
-            Canvas.SetLeft(my, x1);
-            Canvas.SetTop(my, y_width - y2);
+            myRectangle.Fill = myBrush;
+            myRectangle.Width = x2 - x1;
+            myRectangle.Height = y2 - y1;
+            myCanvas.Children.Add(myRectangle);
+            Canvas.SetLeft(myRectangle, x1);
+            Canvas.SetTop(myRectangle, y_width - y2);
         }
 
         /// <summary>
@@ -871,7 +861,7 @@ namespace Teddy
         /// </summary>
         private long APH_Charge(PD_Data Data, int PRPD)
         {
-            long Q_max;
+            long N_max;
             for (int phi = 0; phi < 256; phi++)
                 for (int qq = 0; qq < 256; qq++)
                     PRPD_data[qq, phi] = 0;
@@ -971,16 +961,14 @@ namespace Teddy
                 }
             }
 
-            Q_max = 0;
+            N_max = 0;
             for (int i = 0; i < 256; i++)
                 for (int j = 0; j < 256; j++)
                 {
-                    if (PRPD_data[i, j] > Q_max)
-                        Q_max = PRPD_data[i, j];
-                    if (PRPD_data[i, j] == 0)
-                        PRPD_data[i, j] = 0;
+                    if (PRPD_data[i, j] > N_max)
+                        N_max = PRPD_data[i, j];
                 }
-            return Q_max;
+            return N_max;
         }
 
         /// <summary>
@@ -990,8 +978,6 @@ namespace Teddy
         private double Max_Charge(PD_Data Data)
         {
             double Q_max = 0;
-            double Q_min = 1E+27;
-            Q_max = 0;
             foreach (PD_Cycle its in Data.Data)
             {
                 foreach (PD_Puls itsp in its.Pulses)
@@ -1031,7 +1017,7 @@ namespace Teddy
                         noise2 += (ulong)itsp.q * (ulong)itsp.q;
                         phi = itsp.phi / 65;
                         if (phi > 999) phi = 999;
-                        noise[phi] += (ulong)(itsp.q);
+                        noise[phi] += itsp.q;
                     }
             }
             // With no pulses, len is set to 1 so the divisions below do not divide by zero, and
@@ -1051,7 +1037,6 @@ namespace Teddy
         void make_heatmap()
         {
             magma = new Color[256];
-            Color mycolor = System.Windows.Media.Color.FromRgb(128, 0, 128);
             for (int i = 0; i < 64; i++)
                 magma[i] = System.Windows.Media.Color.FromRgb(255, (byte)(4 * i), (byte)i);
             for (int i = 0; i < 64; i++)
@@ -1059,7 +1044,7 @@ namespace Teddy
             for (int i = 0; i < 64; i++)
                 magma[i + 128] = System.Windows.Media.Color.FromRgb((byte)i, 255, (byte)(4 * i));
             for (int i = 0; i < 64; i++)
-                magma[i + 192] = System.Windows.Media.Color.FromRgb((byte)(63 - i), (byte)(255 - 4 * (int)i), 255);
+                magma[i + 192] = System.Windows.Media.Color.FromRgb((byte)(63 - i), (byte)(255 - 4 * i), 255);
         }
     }
 }

@@ -37,7 +37,6 @@ namespace Teddy
             var traingData = DataFrame.LoadCsv(traingDataPath, ';', true);
 
             traingData.Head(10);
-            IDataView traing_Data = traingData;
 
 
 
@@ -236,16 +235,9 @@ namespace Teddy
                 // remaining 20%. This is what the " 5 times 80/20%" label on the canvas describes.
                 // Key mapping and min-max scaling are fitted per fold, so a fold's test rows never
                 // influence its own normalization.
-                var cv_results = mlContext.MulticlassClassification.CrossValidate(traing_Data, pipeline, numberOfFolds: 5, labelColumnName: "Klasse");
+                var cv_results = mlContext.MulticlassClassification.CrossValidate(traingData, pipeline, numberOfFolds: 5, labelColumnName: "Klasse");
 
                 var myresults = cv_results.Select(x => x.Metrics);
-
-                // Picks the fold with the highest MicroAccuracy. Ties keep the earlier fold
-                // because OrderByDescending is stable.
-                var bestResult = myresults.OrderByDescending(x => x.MicroAccuracy).FirstOrDefault();
-
-                // Position of that fold in the fold sequence, from 0 to 4.
-                var indx = myresults.ToList().IndexOf(bestResult);
 
 
                 //now across all the data we will have the following mean meassures:
@@ -268,30 +260,27 @@ namespace Teddy
                     DrawLabel(0.4 * width, 0.3 * height, " Log-Loss :", 16, myCanvas);
                     // Log-loss, macro and micro accuracy on the canvas are fold averages, not the
                     // best fold.
-                    var temp16 = myresults.Average(x => x.LogLoss);
-                    DrawLabel(0.6 * width, 0.3 * height, temp16.ToString("N3"), 16, myCanvas);
+                    DrawLabel(0.6 * width, 0.3 * height, myresults.Average(x => x.LogLoss).ToString("N3"), 16, myCanvas);
 
                     DrawLabel(0.4 * width, 0.4 * height, " Macro Accuracy :", 16, myCanvas);
-                    temp16 = myresults.Average(x => x.MacroAccuracy);
-                    DrawLabel(0.6 * width, 0.4 * height, temp16.ToString("N3"), 16, myCanvas);
+                    DrawLabel(0.6 * width, 0.4 * height, myresults.Average(x => x.MacroAccuracy).ToString("N3"), 16, myCanvas);
 
                     DrawLabel(0.4 * width, 0.5 * height, " Micro Accuracy :", 24, myCanvas);
-                    temp16 = myresults.Average(x => x.MicroAccuracy);
-                    DrawLabel(0.6 * width, 0.5 * height, temp16.ToString("N3"), 24, myCanvas);
+                    DrawLabel(0.6 * width, 0.5 * height, myresults.Average(x => x.MicroAccuracy).ToString("N3"), 24, myCanvas);
 
 
                 });
             }
             else // do fit and save the model
             {
-                var model = pipeline.Fit(traing_Data);
+                var model = pipeline.Fit(traingData);
                 var modelhand = new ModelHandler();
 
                 // The training data view is passed along with the model so its input schema can be
                 // stored with it. Saving happens before evaluation, so the file exists even if
                 // evaluation throws.
-                modelhand.SaveModel(model, modelPath, traing_Data);
-                var transformedData = model.Transform(traing_Data);
+                modelhand.SaveModel(model, modelPath, traingData);
+                var transformedData = model.Transform(traingData);
 
                 // These metrics are computed on the same rows the model was trained on, so they
                 // measure fit quality. They will read higher than the cross-validated values from
@@ -312,16 +301,13 @@ namespace Teddy
                     DrawLabel(0.4 * width, 0.2 * height, " Qualety :", 24, myCanvas);
 
                     DrawLabel(0.4 * width, 0.3 * height, " Log-Loss :", 24, myCanvas);
-                    var temp = metrics.LogLoss;
-                    DrawLabel(0.6 * width, 0.3 * height, temp.ToString("N3"), 24, myCanvas);
+                    DrawLabel(0.6 * width, 0.3 * height, metrics.LogLoss.ToString("N3"), 24, myCanvas);
 
                     DrawLabel(0.4 * width, 0.4 * height, " Macro Accuracy :", 24, myCanvas);
-                    temp = metrics.MacroAccuracy;
-                    DrawLabel(0.6 * width, 0.4 * height, temp.ToString("N3"), 24, myCanvas);
+                    DrawLabel(0.6 * width, 0.4 * height, metrics.MacroAccuracy.ToString("N3"), 24, myCanvas);
 
                     DrawLabel(0.4 * width, 0.5 * height, " Micro Accuracy :", 24, myCanvas);
-                    temp = metrics.MicroAccuracy;
-                    DrawLabel(0.6 * width, 0.5 * height, temp.ToString("N3"), 24, myCanvas);
+                    DrawLabel(0.6 * width, 0.5 * height, metrics.MicroAccuracy.ToString("N3"), 24, myCanvas);
                 });
             }
         }
@@ -344,12 +330,6 @@ namespace Teddy
             // Clearing first means each call shows only the latest result.
             myCanvas.Children.Clear();
             
-            Label label = new Label();
-
-            label.FontFamily = new FontFamily("Arial");
-            label.FontSize = 16 * Math.Sqrt(hight / 800);
-            label.FontWeight = FontWeights.Bold;
-            label.Foreground = Brushes.Black;
             int indx;
 
             double x1, x2, y1, y2;
@@ -446,18 +426,18 @@ namespace Teddy
         private void DrawLine(double x1, double y1, double x2, double y2, double size, Canvas myCanvas)
         {
 
-            Line rain_Line = new Line();
+            Line myLine = new Line();
 
-            rain_Line.Stroke = System.Windows.Media.Brushes.Black;
-            rain_Line.StrokeThickness = size;
-            rain_Line.X1 = x1;
-            rain_Line.Y1 = y1;
-            rain_Line.X2 = x2;
-            rain_Line.Y2 = y2;
-            myCanvas.Children.Add(rain_Line);
+            myLine.Stroke = System.Windows.Media.Brushes.Black;
+            myLine.StrokeThickness = size;
+            myLine.X1 = x1;
+            myLine.Y1 = y1;
+            myLine.X2 = x2;
+            myLine.Y2 = y2;
+            myCanvas.Children.Add(myLine);
             // Pinning the line to 0,0 makes X1/Y1/X2/Y2 act as absolute canvas coordinates.
-            Canvas.SetTop(rain_Line, 0);
-            Canvas.SetLeft(rain_Line, 0);
+            Canvas.SetTop(myLine, 0);
+            Canvas.SetLeft(myLine, 0);
         }
 
     }

@@ -110,17 +110,17 @@ namespace Teddy
             DataViewSchema modelSchema;
             ITransformer model = modelHandler.LoadModel(modelPath, out modelSchema);
             PredictionEngine<InputModel, ResultModel> predictionEngine = mlContext.Model.CreatePredictionEngine<InputModel, ResultModel>(model);
-            List<string> l = new List<string>();
+            List<string> Klassen_Name = new List<string>();
             DataViewSchema.Column? labelKeyValueColumn = predictionEngine.OutputSchema.GetColumnOrNull("Klasse");
             if (labelKeyValueColumn.HasValue)
             {
                 VBuffer<ReadOnlyMemory<char>> partialDataFromColumn = new VBuffer<ReadOnlyMemory<char>>();
                 labelKeyValueColumn.Value.GetKeyValues(ref partialDataFromColumn);
                 foreach (var value in partialDataFromColumn.DenseValues())
-                    l.Add(value.ToString());
+                    Klassen_Name.Add(value.ToString());
             }
             int counter = 0;
-            foreach (string Failure_Type in l)
+            foreach (string Failure_Type in Klassen_Name)
             {
                 if (counter == NextTrainingClass)
                 {
@@ -131,7 +131,7 @@ namespace Teddy
                 }
                 counter++;
             }
-            if(NextTrainingClass == l.Count)
+            if(NextTrainingClass == Klassen_Name.Count)
                 this.Dispatcher.Invoke(() => {  Close(); }); ;
 
         }

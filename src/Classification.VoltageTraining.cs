@@ -2159,8 +2159,6 @@ if (Failure_Type == "Protrusion at High Voltage")
                 var cvResults = mlContext.Regression.CrossValidate(trainingDataView, estimatorWithHyperparameters, 5, "U_level");                //see also microsofts example https://github.com/dotnet/machinelearning-samples/blob/main/samples/csharp/getting-started/MAMLCrossValidation/MAMLCrossValidation/Program.cs
                 // This holds one metrics object per fold, in fold order.
                 var metrics = cvResults.Select(r => r.Metrics);
-                var bestModel = metrics.OrderByDescending(x => x.MeanAbsoluteError).FirstOrDefault();
-                int bestRunIndex = metrics.ToList().IndexOf(bestModel);
 
                 // Like the message above, this output only appears when a console or debugger is
                 // attached.

@@ -124,8 +124,8 @@ namespace Teddy
             // the range guard below.
             for (int ti = 0; ti <= 360; ti++)
             {
-                phietemp[ti] = Math.Cos((double)ti * 3.141 / 180);
-                phi_1temp[ti] = Math.Sin((double)ti * 3.141 / 180);
+                phietemp[ti] = Math.Cos(ti * 3.141 / 180);
+                phi_1temp[ti] = Math.Sin(ti * 3.141 / 180);
             }
 
             // The arrays are allocated only on the first call. Every later call reuses them and
@@ -673,8 +673,6 @@ namespace Teddy
             //Vorbereitung für Normierung
             for ( int k = 0; k<30; k++)
             {
-                pt = te_muster.peri_per_stufe[k];
-
                 pt = te_muster.PD_periodes[k];
                 if (pt == 0) pt = 1;
                 for (j = 0; j < 24; j++)

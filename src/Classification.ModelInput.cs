@@ -15,8 +15,8 @@ namespace Teddy
     {
 
         /// <summary>
-        /// Both file names are relative, so they are resolved against the process working
-        /// directory, not the executable folder.
+        /// Both file names are relative to the Data folder beside the executable, where the
+        /// constructor joins them.
         /// </summary>
         public static string modelFile = @"myTrainedModel.zip";
         /// <summary>

@@ -739,7 +739,6 @@ namespace Teddy
                 for (int l = 0; l < magnifierHeight; l++)
                     buf[k, l] = 0;
 
-            int j = 0;
             int n = 0;
             byte[] buf1 = new byte[magnifierWidth * (magnifierHeight + 1) * 3];
 
